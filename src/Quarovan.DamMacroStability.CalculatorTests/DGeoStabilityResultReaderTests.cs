@@ -624,7 +624,7 @@ namespace Quarovan.DamMacroStability.CalculatorTests
         [ExpectedException(typeof(ArgumentException))]
         public void TestThrowIfOuputFileNameContainsSpaces()
         {
-            DGeoStabilityResultReader.GetFileContents("");
+            DGeoStabilityResultReader.GetFileContents(" ");
         }
 
         /// <summary>
