@@ -722,7 +722,9 @@ namespace Quarovan.DamMacroStability.CalculatorTests
             catch (Exception exception)
             {
                 Assert.IsTrue(exception.Message.Contains("Kan zone results niet inlezen: "));
+                return;
             }
+            Assert.Fail("ParseZoneResults should have thrown");
         }
 
         /// <summary>

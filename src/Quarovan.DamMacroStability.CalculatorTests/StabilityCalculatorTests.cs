@@ -121,7 +121,9 @@ namespace Quarovan.DamMacroStability.CalculatorTests
                 // The outer message names the project, and the specific cause is carried in the
                 // inner exception.
                 Assert.IsTrue(e.InnerException.Message.Contains("Executable voor stabiliteitsberekening niet gevonden op '.\\DGeoStabilityNew.exe'"));
+                return;
             }
+            Assert.Fail("Calculate should have thrown");
         }
 
         [Test]
@@ -144,7 +146,9 @@ namespace Quarovan.DamMacroStability.CalculatorTests
                 // A bare file name with no folder, so the project is not found and its name
                 // appears unchanged in both messages.
                 Assert.IsTrue(e.InnerException.Message.Contains(string.Format("Project '{0}' niet gevonden", fileName)));
+                return;
             }
+            Assert.Fail("Calculate should have thrown");
         }
     }
 }
