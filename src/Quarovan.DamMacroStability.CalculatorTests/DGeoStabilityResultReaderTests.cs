@@ -218,9 +218,7 @@ namespace Quarovan.DamMacroStability.CalculatorTests
             // with HasValue before Value is read.
             Assert.IsTrue(result.HasValue);
 
-            var d1 = result.Value.SafetyFactor;
-
-            Assert.AreEqual(1.0514285714285714, d1,  0.001);
+            Assert.AreEqual(1.0514285714285714, result.Value.SafetyFactor, 0.001);
         }
 
         [Test]
@@ -253,9 +251,8 @@ namespace Quarovan.DamMacroStability.CalculatorTests
             file += "[END OF MODEL]" + Environment.NewLine;
 
             var result = DGeoStabilityResultReader.ParseHasZonePlotEnabled(file);
-            var expected = false;
 
-            Assert.AreEqual(result, expected);
+            Assert.IsFalse(result);
         }
 
         #region Check Zone1b and Zone2b are present
