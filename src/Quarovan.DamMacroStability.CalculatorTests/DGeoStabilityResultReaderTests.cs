@@ -366,9 +366,9 @@ namespace Quarovan.DamMacroStability.CalculatorTests
         [Test]
         public void TestInitStructs()
         {
-            var d = new DGeoStabilityResultReader.DGeoStabilityResults();
-            d.Init();
-            DGeoStabilityResultReader.DGeoStabilityResultsSingleZone z1 = d.Zone1;
+            var results = new DGeoStabilityResultReader.DGeoStabilityResults();
+            results.Init();
+            DGeoStabilityResultReader.DGeoStabilityResultsSingleZone z1 = results.Zone1;
 
             Assert.AreEqual(z1.SafetyFactor, 0.00, 0.01);
             Assert.AreEqual(z1.CircleSurfacePointLeftXCoordinate, 0.00, 0.01);
@@ -376,8 +376,8 @@ namespace Quarovan.DamMacroStability.CalculatorTests
 
             // Without Init, the nullable Zone2 of a default struct would have no value. This
             // assertion pins down that Init sets it.
-            Assert.IsTrue(d.Zone2.HasValue);
-            DGeoStabilityResultReader.DGeoStabilityResultsSingleZone z2 = d.Zone2.Value;
+            Assert.IsTrue(results.Zone2.HasValue);
+            DGeoStabilityResultReader.DGeoStabilityResultsSingleZone z2 = results.Zone2.Value;
 
             Assert.AreEqual(z2.SafetyFactor, 0.00, 0.01);
             Assert.AreEqual(z2.CircleSurfacePointLeftXCoordinate, 0.00, 0.01);
