@@ -149,7 +149,7 @@ namespace Quarovan.DamMacroStability.CalculatorTests
         }
 
         [Test]
-        [ExpectedException(typeof(System.IO.FileNotFoundException))]
+        [ExpectedException(typeof(FileNotFoundException))]
         public void TestThrowsExceptionFileNotFound()
         {
             runner.RunDGeoStabilityProject(@"C:\NonExistingFile.sti");
@@ -163,7 +163,7 @@ namespace Quarovan.DamMacroStability.CalculatorTests
         }
 
         [Test]
-        [ExpectedException(typeof(System.IO.FileNotFoundException))]
+        [ExpectedException(typeof(FileNotFoundException))]
         public void TestThrowsExceptionFolderNotFound()
         {
             runner.RunDGeoStabilityProject(@"C:\NonExistingFolder");
@@ -176,7 +176,7 @@ namespace Quarovan.DamMacroStability.CalculatorTests
         }
 
         [Test]
-        [ExpectedException(typeof(System.IO.FileNotFoundException), ExpectedMessage = "Executable voor stabiliteitsberekening niet gevonden op '..\\DGeoStability.exe'")]
+        [ExpectedException(typeof(FileNotFoundException), ExpectedMessage = "Executable voor stabiliteitsberekening niet gevonden op '..\\DGeoStability.exe'")]
         [SetUICulture("nl-NL")]
         public void TestThrowsExecutableNotFound()
         {

@@ -673,7 +673,7 @@ namespace Quarovan.DamMacroStability.CalculatorTests
         [SetUICulture("nl-NL")]
         public void TestThrowIfZoneResults1DoNotExistInFileContent()
         {
-            var fileContents = "  1 : Zone plot on" + System.Environment.NewLine;
+            var fileContents = "  1 : Zone plot on" + Environment.NewLine;
             DGeoStabilityResultReader.GetDGeoStabilityResults(fileContents);
         }
 
